@@ -1,0 +1,679 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Data.SQLite;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
+using TaobaoSync;
+
+/// <summary>
+/// Parses the shop back office's order list and order detail pages and keeps the local
+/// order_tbbaobei table in step with them.
+/// </summary>
+internal class OrderSync
+{
+	/// <summary>
+	/// Tag-stripped text of the last order list handled. It is shared by every getL thread, and
+	/// getL skips a list identical to this one.
+	/// </summary>
+	public static string LastHtml = string.Empty;
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void getDetailsHtml(string html, string url, string dbpath, Form1 form1)
+	{
+		OrderSync.getDetailsHtml(html, url, dbpath, form1, false);
+	}
+
+	/// <summary>
+	/// With Debug set, the extracted fields are shown in txt_DebugLog and the database is not
+	/// touched. Every exception is caught and reported through onLog.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void getDetailsHtml(string html, string url, string dbpath, Form1 form1, bool Debug = false)
+	{
+		// Converted first so the Chinese literal checks below run on the converted text.
+		html = GB2312UnicodeConverter.ToGB2312_2(html);
+		string text = string.Empty;
+		string text2 = string.Empty;
+		string text3 = string.Empty;
+		string text4 = string.Empty;
+		string text5 = string.Empty;
+		string text6 = string.Empty;
+		try
+		{
+			SQLiteHelper sqlitehelper = new SQLiteHelper(dbpath);
+			Regex regex = new Regex("tbnick=(.+?)&", RegexOptions.IgnoreCase);
+			// Takes the text between "tbnick=" and the next '&'. If the URL has no such part, this
+			// is an empty string, and that empty string becomes @OrderId.
+			text6 = regex.Match(url).Groups[1].Value.Trim();
+			bool detailLayout = false;
+			// Three page shapes are handled. A page with createTime but without the payment-number
+			// or contact labels is read by one pattern here. Otherwise it goes to the
+			// detail-layout chain below, or the URL branch reads it.
+			if (html.Contains("createTime"))
+			{
+				if (!html.Contains("支付宝交易号") && !html.Contains("联系方式"))
+				{
+					regex = new Regex("createTime\\\\u0022:(.+?),.+?ItemTitle\\\\u0022:(.+?),.+?price\\\\u0022:(.+?),.+?discount\\\\u0022:(.+?),.+?discountFee\\\\u0022:(.+?),.+?payment\\\\u0022:(.+?),", RegexOptions.IgnoreCase);
+					if (regex.IsMatch(html))
+					{
+						Match match = regex.Match(html);
+						text3 = match.Groups[1].Value.Trim();
+						text4 = match.Groups[2].Value.Trim();
+						text5 = match.Groups[3].Value.Trim();
+						regex = new Regex("itemId\\\\u0022:(.+?),.+?ItemPic\\\\u0022:(.+?),", RegexOptions.IgnoreCase);
+						if (regex.IsMatch(html))
+						{
+							match = regex.Match(html);
+							text = match.Groups[1].Value.Trim().Replace("\\\\u002F", "/").Replace("\\\\u003A", ":");
+							text2 = match.Groups[2].Value.Trim();
+						}
+					}
+				}
+				else
+				{
+					// Keeps only the text after the first '龘'. If the marker is missing, index 1
+					// throws and the outer catch logs it.
+					html = html.Split(new char[]
+					{
+						'龘'
+					})[1];
+					detailLayout = true;
+				}
+			}
+			else if (url.Contains("nickName=") || url.Contains("tbnick="))
+			{
+				// Double backslashes are removed first so the escaped-quote patterns below can
+				// match.
+				html = html.Replace("\\\\", "");
+				regex = new Regex("\\\\u0022itemId\\\\u0022:(.+?)\\\\u0022");
+				text = regex.Match(html).Groups[1].Value.Trim();
+				regex = new Regex("\\\\u0022createTime\\\\u0022:\\\\u0022(.+?)\\\\u0022");
+				text2 = regex.Match(html).Groups[1].Value.Trim();
+				regex = new Regex("\\\\u0022itemTitle\\\\u0022:(.+?),.+?:(.+?),.+?price\\\\u0022:\\\\u0022(.+?)\\\\u0022");
+				text3 = regex.Match(html).Groups[1].Value.Trim();
+				text4 = regex.Match(html).Groups[2].Value.Trim();
+				text5 = regex.Match(html).Groups[3].Value.Trim();
+			}
+			else
+			{
+				detailLayout = true;
+			}
+			if (detailLayout)
+			{
+				// The detail chain tries patterns from most to least specific and stops at the
+				// first match. Moving one pattern ahead of another changes which fields get
+				// filled.
+				if (html.Contains("支付宝交易号") || html.Contains("联系方式"))
+				{
+					regex = new Regex("ItemTitle\\\\u0022:(.+?)},.+?createTime\\\\u0022:(.+?),.+?ItemPic\\\\u0022:(.+?),", RegexOptions.IgnoreCase);
+					if (regex.IsMatch(html))
+					{
+						Match match3 = regex.Match(html);
+						text3 = match3.Groups[1].Value.Trim();
+						text4 = match3.Groups[2].Value.Trim();
+						// On these page shapes createTime is cleared, so the update below writes
+						// an empty createTime.
+						text2 = "";
+					}
+					else
+					{
+						regex = new Regex("ItemTitle\\\\u0022:(.+?),.+?originalPrice(.+?)payment", RegexOptions.IgnoreCase);
+						if (regex.IsMatch(html))
+						{
+							Match match4 = regex.Match(html);
+							text3 = match4.Groups[1].Value.Trim();
+							text4 = match4.Groups[2].Value.Trim();
+							text2 = "";
+						}
+						else
+						{
+							regex = new Regex("ItemTitle\\\\u0022:(.+?)},.+?originalPrice(.+?)payment", RegexOptions.IgnoreCase);
+							if (regex.IsMatch(html))
+							{
+								Match match5 = regex.Match(html);
+								text3 = match5.Groups[1].Value.Trim();
+								text2 = "";
+							}
+							else
+							{
+								regex = new Regex("itemTitle\\\\u0022:(.+?)},.+?originalPrice(.+?):(.+?).*,", RegexOptions.IgnoreCase);
+								if (regex.IsMatch(html))
+								{
+									Match match6 = regex.Match(html);
+									text3 = match6.Groups[1].Value.Trim();
+									text4 = match6.Groups[3].Value.Trim();
+									text2 = "";
+								}
+								else
+								{
+									regex = new Regex("ItemTitle\\\\u0022:(.+?),.+?payment(.+?)payTime", RegexOptions.IgnoreCase);
+									if (regex.IsMatch(html))
+									{
+										Match match7 = regex.Match(html);
+										text3 = match7.Groups[1].Value.Trim();
+										text4 = match7.Groups[2].Value.Trim();
+										text2 = "";
+									}
+									else
+									{
+										regex = new Regex("ItemTitle\":(.+?),(.+?)createTime(.+?).*,", RegexOptions.IgnoreCase);
+										if (regex.IsMatch(html))
+										{
+											Match match8 = regex.Match(html);
+											text3 = match8.Groups[1].Value.Trim();
+											text4 = match8.Groups[2].Value.Trim();
+											text2 = "";
+										}
+										else
+										{
+											regex = new Regex("ItemTitle\":(.+?),(.+?)itemId(.+?),.+?title(.+?)num", RegexOptions.IgnoreCase);
+											if (regex.IsMatch(html))
+											{
+												Match match9 = regex.Match(html);
+												text3 = match9.Groups[1].Value.Trim();
+												text4 = match9.Groups[2].Value.Trim().Replace("\\\\u0022", "").Replace("\\\\u007D", "");
+												text2 = "";
+											}
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+				else
+				{
+					regex = new Regex("itemId\\\\u0022:(.+?),.+?itemTitle\\\\u0022:(.+?),.+?itemPic\\\\u0022:(.+?),.+?createTime\\\\u0022:(.+?),.+?price\\\\u0022:(.+?),", RegexOptions.IgnoreCase);
+					if (regex.IsMatch(html))
+					{
+						Match match13 = regex.Match(html);
+						text3 = match13.Groups[1].Value.Trim();
+						text4 = match13.Groups[2].Value.Trim();
+						text5 = match13.Groups[3].Value.Trim();
+						text = match13.Groups[4].Value.Trim();
+						text2 = match13.Groups[5].Value.Trim();
+					}
+					else
+					{
+						regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"title\":(.+?),\"picPath\":(.+?)num", RegexOptions.IgnoreCase);
+						if (regex.IsMatch(html))
+						{
+							Match match14 = regex.Match(html);
+							text3 = match14.Groups[3].Value.Trim();
+							text4 = match14.Groups[4].Value.Trim();
+							text5 = match14.Groups[5].Value.Trim();
+							text = match14.Groups[1].Value.Trim();
+							text2 = match14.Groups[2].Value.Trim();
+						}
+						else
+						{
+							regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"itemTitle\":(.+?),\"createTime\":(.+?)originalPrice\":(.+?),", RegexOptions.IgnoreCase);
+							if (regex.IsMatch(html))
+							{
+								Match match15 = regex.Match(html);
+								text3 = match15.Groups[1].Value.Trim();
+								text4 = match15.Groups[2].Value.Trim();
+								text5 = match15.Groups[3].Value.Trim();
+								text = match15.Groups[4].Value.Trim();
+								text2 = match15.Groups[5].Value.Trim();
+							}
+							else
+							{
+								regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"itemTitle\":(.+?),\"picPath\\\\u0022:(.+?)num", RegexOptions.IgnoreCase);
+								if (regex.IsMatch(html))
+								{
+									Match match16 = regex.Match(html);
+									text3 = match16.Groups[1].Value.Trim();
+									text4 = match16.Groups[2].Value.Trim();
+									text5 = match16.Groups[3].Value.Trim();
+								}
+								else
+								{
+									regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"itemTitle\":(.+?),\"price\":(.+?),", RegexOptions.IgnoreCase);
+									if (regex.IsMatch(html))
+									{
+										Match match17 = regex.Match(html);
+										text = match17.Groups[1].Value.Trim();
+										text2 = match17.Groups[2].Value.Trim();
+										text3 = match17.Groups[3].Value.Trim();
+										text4 = match17.Groups[4].Value.Trim();
+										text5 = match17.Groups[5].Value.Trim();
+									}
+									else
+									{
+										regex = new Regex("createTime\":(.+?),.+?itemId\":(.+?),.+?itemTitle\":(.+?),.+?price\":(.+?),.+?picPath\":(.+?)}", RegexOptions.IgnoreCase);
+										if (regex.IsMatch(html))
+										{
+											Match match18 = regex.Match(html);
+											text3 = match18.Groups[1].Value.Trim();
+											text4 = match18.Groups[2].Value.Trim();
+											text5 = match18.Groups[3].Value.Trim();
+											text2 = "";
+										}
+										else
+										{
+											regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"itemTitle\":(.+?)}.+?orderInfoFoot.+?price\":(.+?),", RegexOptions.IgnoreCase);
+											if (regex.IsMatch(html))
+											{
+												Match match19 = regex.Match(html);
+												text3 = match19.Groups[1].Value.Trim();
+												text4 = match19.Groups[2].Value.Trim();
+												text5 = match19.Groups[3].Value.Trim();
+											}
+											else
+											{
+												// No pattern matched. The title is stored as "已删除"
+												// and createTime as empty.
+												text3 = "已删除";
+												text2 = "";
+											}
+										}
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+			if (Debug)
+			{
+				form1.txt_DebugLog.Text = string.Format("{0}\r\n{1}\r\n{2}\r\n{3}\r\n{4}", new object[]
+				{
+					text,
+					text2,
+					text3,
+					text4,
+					text5
+				});
+			}
+			else
+			{
+				SQLiteParameter[] para = new SQLiteParameter[]
+				{
+					new SQLiteParameter("@OrderId", text6),
+					new SQLiteParameter("@Id", text),
+					new SQLiteParameter("@createTime", text2),
+					new SQLiteParameter("@ItemTitle", text3),
+					new SQLiteParameter("@price", text4),
+					new SQLiteParameter("@ItemCount", text5),
+					new SQLiteParameter("@ItemOrgTitle", Regex.Replace(text3, "<[^>]+>", ""))
+				};
+				// Only an item row whose createTime is still empty is filled in. Once a row has a
+				// createTime, later detail pages for that Id do nothing.
+				DataTable dataTable = sqlitehelper.ExecuteQuery("select * from order_tbbaobei where Id = @Id and (createTime is null or createTime ='') limit 0,1", para);
+				if (dataTable.Rows.Count > 0)
+				{
+					string text7 = dataTable.Rows[0]["ItemTitle"].ToString();
+					string text8 = dataTable.Rows[0]["ItemCount"].ToString();
+					string text9 = dataTable.Rows[0]["OrderCreateDate"].ToString();
+					// A row that already has a title is simply completed with the parsed detail
+					// fields.
+					if (!string.IsNullOrWhiteSpace(text7))
+					{
+						sqlitehelper.ExecuteNonQuery("update order_tbbaobei SET createTime = @createTime,ItemTitle =@ItemTitle,price=@price,ItemCount=@ItemCount,ItemOrgTitle=@ItemOrgTitle where Id = @Id", para);
+					}
+					else
+					{
+						// The row has no title. A row under the same PayId that already has a
+						// createTime is deleted, and the change is reported as a new order number.
+						// If there is no such row, this row is filled in as usual.
+						DataTable dataTable2 = sqlitehelper.ExecuteQuery("select Id,OrderCreateDate,ItemCount,ItemOrgTitle,price,ItemTitle from order_tbbaobei where PayId =@OrderId and createTime is not null and createTime != '' limit 0,1", para);
+						text7 = string.Empty;
+						if (dataTable2.Rows.Count > 0)
+						{
+							text7 = dataTable2.Rows[0]["Id"].ToString();
+							sqlitehelper.ExecuteNonQuery("delete from order_tbbaobei where Id = @DeleteId", new SQLiteParameter[]
+							{
+								new SQLiteParameter("@DeleteId", text7)
+							});
+							string text10 = string.Format("[{0}]{1},{2},{3},{4}", new object[]
+							{
+								text7,
+								text8,
+								text9,
+								text,
+								text2
+							});
+							// Passes the tbnick value and the old OrderCreateDate as the key for
+							// duplicate-message checks.
+							OrderSync.msgLog(form1, sqlitehelper, text6, text9, text10);
+							form1.onLog(string.Format("订单号有变化！{0}", text10));
+						}
+						else
+						{
+							sqlitehelper.ExecuteNonQuery("update order_tbbaobei SET createTime = @createTime,ItemTitle =@ItemTitle,price=@price,ItemCount=@ItemCount,ItemOrgTitle=@ItemOrgTitle where Id = @Id", para);
+						}
+					}
+				}
+				sqlitehelper.closeConn();
+			}
+		}
+		catch (Exception ex)
+		{
+			form1.onLog(ex.Message + "\r\n");
+		}
+	}
+
+	/// <summary>
+	/// Returns at once. The list is parsed on a background thread so the UI is never blocked, and
+	/// that thread does not keep the process alive on exit.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public static void getList(string html, string dbpath, Form1 form1, bool Debug = false)
+	{
+		ArrayList arrayList = new ArrayList();
+		arrayList.Add(html);
+		arrayList.Add(dbpath);
+		arrayList.Add(form1);
+		arrayList.Add(Debug);
+		object parameter = arrayList;
+		Thread thread = new Thread(new ParameterizedThreadStart(OrderSync.getL));
+		thread.IsBackground = true;
+		thread.Start(parameter);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private static void getL(object obj)
+	{
+		ArrayList arrayList = (ArrayList)obj;
+		string text = arrayList[0].ToString();
+		string text2 = arrayList[1].ToString();
+		Form1 form = (Form1)arrayList[2];
+		bool flag = (bool)arrayList[3];
+		if (!string.IsNullOrWhiteSpace(text))
+		{
+			// Tags are stripped before the JSON is parsed and before the comparison, so a
+			// markup-only change still counts as "no change".
+			string text3 = Regex.Replace(text.ToString(), "<[^>]+>", "");
+			if (!OrderSync.LastHtml.Equals(text3))
+			{
+				OrderSync.LastHtml = text3;
+				string text4 = string.Empty;
+				string text6 = string.Empty;
+				string text7 = string.Empty;
+				string text8 = string.Empty;
+				string text9 = string.Empty;
+				string text10 = string.Empty;
+				string text18 = string.Empty;
+				string text19 = string.Empty;
+				try
+				{
+					try
+					{
+						// Paging values are optional. If parsing fails, the form keeps its
+						// previous totalPage and currentPage.
+						form.totalPage = Convert.ToInt32(JObject.Parse(((object)JObject.Parse(text3)["model"]).ToString())["totalPage"]);
+						form.currentPage = Convert.ToInt32(JObject.Parse(((object)JObject.Parse(text3)["model"]).ToString())["currentPage"]);
+					}
+					catch
+					{
+					}
+					// A page without orderList throws here. The outer catch reports this as a
+					// fetch error and the page is skipped.
+					string text11 = ((object)JObject.Parse(text3)["orderList"]).ToString();
+					JArray jarray = JArray.Parse(text11);
+					SQLiteHelper dbHelper = new SQLiteHelper(text2);
+					form.Invoke(new MethodInvoker(delegate()
+					{
+						form.txtStatas.AppendText(string.Format("列表数量：{0} -当前分页：{1}-总共分号：{2}\r\n", jarray.Count.ToString(), form.currentPage, form.totalPage));
+					}));
+					foreach (JToken tmp in jarray)
+					{
+						text4 = ((object)JObject.Parse(((object)tmp).ToString())["id"]).ToString();
+						string text5 = ((object)JObject.Parse(((object)JObject.Parse(((object)tmp).ToString())["defaultOperation"]).ToString())["startTime"]).ToString().Trim();
+						object obj2 = JArray.Parse(((object)JObject.Parse(((object)tmp).ToString())["operation"]).ToString());
+						// The text of the first operation is itself a JSON string, so it is parsed
+						// a second time. The pay id, operation name and price come from that inner
+						// object.
+						obj2 = (((JArray)obj2)[0]["text"]).ToString();
+						text6 = ((object)JObject.Parse(obj2.ToString())["id"]).ToString().Trim();
+						text8 = ((object)JObject.Parse(obj2.ToString())["operationName"]).ToString().Trim();
+						try
+						{
+							text7 = ((object)JObject.Parse(obj2.ToString())["price"]).ToString().Trim();
+							text7 = "" + text7;
+						}
+						catch
+						{
+							text7 = "";
+						}
+						obj2 = JObject.Parse(((object)JObject.Parse(((object)tmp).ToString())[StringLookup.ol99ukmDA(5460)]).ToString());
+						text9 = ((object)JObject.Parse(obj2.ToString())[StringLookup.ol99ukmDA(5478)]).ToString().Trim();
+						obj2 = JObject.Parse(((object)JObject.Parse(((object)tmp).ToString())["statusText"]).ToString());
+						text10 = ((object)JObject.Parse(obj2.ToString())["text"]).ToString().Trim();
+						// A "waiting for shipment" item whose status JSON mentions shipped or
+						// collected takes that phrase as its status instead.
+						if (text7.Contains("等待运送"))
+						{
+							string item = obj2.ToString();
+							Regex regex = new Regex("(已(发货|揽收)(.+?)[^\\u0000-\\u00FF]{5,}+)");
+							if (regex.IsMatch(item))
+							{
+								text10 = regex.Match(item).Groups[1].Value.Trim();
+							}
+						}
+						try
+						{
+							if (text7.Contains("关单"))
+							{
+								text7 = "已关闭";
+								text19 = "";
+							}
+							text19 = ((object)JObject.Parse(obj2.ToString())["orderInfo"]).ToString().Trim();
+							text19 = "" + text19;
+							// Items with a 60-day or 7-day note get a marker that prompts a
+							// double-click refresh, and their price is cleared.
+							if (text19.Contains("60天") || text7.Contains("60天"))
+							{
+								text7 = "双击宝贝更新";
+								text19 = "";
+							}
+							else if (text19.Contains("7天") || text7.Contains("7天"))
+							{
+								text7 = "双击宝贝更新";
+								text19 = "";
+							}
+						}
+						catch
+						{
+							text19 = "";
+						}
+						// The leading digit of this value decides the type: "2…" becomes 订单 and
+						// "3…" becomes 退款. Anything else, including empty, stays empty.
+						if (text19.StartsWith("2"))
+						{
+							text18 = "订单";
+						}
+						else if (text19.StartsWith("3"))
+						{
+							text18 = "退款";
+						}
+						else
+						{
+							text18 = string.Empty;
+						}
+						if (flag)
+						{
+							form.Invoke(new MethodInvoker(delegate()
+							{
+								form.txt_DebugLog.AppendText(text10 + "\r\n");
+							}));
+						}
+						else
+						{
+							SQLiteParameter[] para = new SQLiteParameter[]
+							{
+								new SQLiteParameter("@Id", text4),
+								new SQLiteParameter("@PayId", text6),
+								new SQLiteParameter("@ItemTitle", text8),
+								new SQLiteParameter("@OrderItemName", text7),
+								new SQLiteParameter(StringLookup.ol99ukmDA(6168), text9),
+								new SQLiteParameter("@Status", text10),
+								new SQLiteParameter("@TaoYouName", text18),
+								new SQLiteParameter("@price", text19),
+								new SQLiteParameter("@ItemStatus", text5),
+								new SQLiteParameter("@now", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")),
+								new SQLiteParameter("@StoreName", form.taobaoUser)
+							};
+							// Id is the key. Unknown ids are inserted, and known ids are updated
+							// only when the status text differs.
+							DataTable dataTable = dbHelper.ExecuteQuery("select ItemTitle,Status from order_tbbaobei where Id = @Id", para);
+							if (dataTable.Rows.Count < 1)
+							{
+								try
+								{
+									dbHelper.ExecuteNonQuery("insert into order_tbbaobei(Id,PayId,ItemTitle,ItemTitleDisplay,OrderItemName,price,ItemStatus,TaoYouName,Status,LeaveMsg,OrderCreateDate,StoreName) values(@Id,@PayId,@ItemTitle,'',@OrderItemName,@price,@ItemStatus,@TaoYouName,@Status,'',@now,@StoreName)", para);
+									form.Invoke(new MethodInvoker(delegate()
+									{
+										form.txtStatas.AppendText(string.Format("入库 订单号:{0} {1},{2}\r\n", new object[]
+										{
+											DateTime.Now.ToString(),
+											text4,
+											text10
+										}));
+									}));
+								}
+								catch (Exception ex)
+								{
+									form.Invoke(new MethodInvoker(delegate()
+									{
+										form.txtStatas.AppendText(ex.Message + "\r\n");
+									}));
+								}
+							}
+							else if (!dataTable.Rows[0]["Status"].ToString().Equals(text10))
+							{
+								// LeaveMsg and OrderItemName are overwritten only when the stored
+								// status was blank (unless the new status is closed or waiting for
+								// pickup), or when a stored "交易成功" goes back to in transit,
+								// waiting for pickup or paid. Every other change updates only the
+								// status columns.
+								if ((dataTable.Rows[0]["Status"] == null || string.IsNullOrWhiteSpace(dataTable.Rows[0]["Status"].ToString().Trim())) && !text10.Equals("交易关闭") && !text10.Equals("等待物流接单"))
+								{
+									dbHelper.ExecuteNonQuery("update order_tbbaobei SET LeaveMsg = @Status,OrderItemName=@OrderItemName,Status =@Status,ItemStatus =@ItemStatus,update_time = @now where Id = @Id", para);
+								}
+								else if (dataTable.Rows[0]["Status"] != null && dataTable.Rows[0]["Status"].ToString().Trim().Equals("交易成功") && (text10.Equals("快递在途中") || text10.Equals("等待物流接单") || text10.Equals("买家已付款")))
+								{
+									dbHelper.ExecuteNonQuery("update order_tbbaobei SET LeaveMsg = @Status,OrderItemName=@OrderItemName,Status =@Status,ItemStatus =@ItemStatus,update_time = @now where Id = @Id", para);
+								}
+								else
+								{
+									dbHelper.ExecuteNonQuery("update order_tbbaobei SET Status =@Status,ItemStatus =@ItemStatus,update_time = @now where Id = @Id", para);
+								}
+								// This runs on the UI thread through Invoke. msgLog and its
+								// database insert therefore also run there, after the status
+								// update above.
+								form.Invoke(new MethodInvoker(delegate()
+								{
+									form.txtStatas.AppendText(string.Format("{0} 订单号{1}：{2} - {3}\r\n", new object[]
+									{
+										DateTime.Now.ToString(),
+										text4,
+										dataTable.Rows[0]["Status"].ToString(),
+										text10
+									}));
+									string text20 = dataTable.Rows[0]["ItemTitle"].ToString();
+									// A notice is sent only for rows that already have an
+									// ItemTitle.
+									if (!string.IsNullOrWhiteSpace(text20))
+									{
+										string text21 = string.Format("[{0}]{1},{2},{3},{4}", new object[]
+										{
+											text20,
+											text8,
+											text10,
+											dataTable.Rows[0][StringLookup.ol99ukmDA(20046)].ToString(),
+											dataTable.Rows[0]["Status"].ToString()
+										});
+										OrderSync.msgLog(form, dbHelper, text4, text10, text21);
+										form.onLog(string.Format("订单号有变化！{0}", text21));
+									}
+								}));
+							}
+						}
+					}
+					dbHelper.closeConn();
+				}
+				catch (Exception ex2)
+				{
+					form.Invoke(new MethodInvoker(delegate()
+					{
+						form.txtStatas.AppendText(string.Format("{0} 获取数据出错{1}\r\n", DateTime.Now.ToString(), ex2.Message));
+					}));
+				}
+			}
+			else
+			{
+				form.Invoke(new MethodInvoker(delegate()
+				{
+					form.onLog("列表数据无变化\r\n");
+				}));
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sends at most one notice per (orderId, status) pair. The record is written as soon as the
+	/// send thread starts, so a failed send is not retried.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private static void msgLog(Form1 form1, SQLiteHelper db, string orderId, string status, string msg)
+	{
+		SQLiteParameter[] para = new SQLiteParameter[]
+		{
+			new SQLiteParameter("@ByOrderId", orderId),
+			new SQLiteParameter("@OrderStatus", status)
+		};
+		// The count is taken before the insert. Two calls for the same pair at the same time could
+		// both see zero.
+		if (Convert.ToInt32(db.ExecuteQuery("select count(*) from order_msg_records where ByOrderId = @ByOrderId and OrderStatus = @OrderStatus", para).Rows[0][0]) > 0)
+		{
+			form1.onLog("短信记录已存在\r\n");
+		}
+		else
+		{
+			Thread thread = new Thread(new ParameterizedThreadStart(OrderSync.msgsend));
+			thread.IsBackground = true;
+			thread.Start(msg);
+			SQLiteParameter[] args = new SQLiteParameter[]
+			{
+				new SQLiteParameter("@ByOrderId", orderId),
+				new SQLiteParameter("@OrderStatus", status),
+				new SQLiteParameter("@created", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"))
+			};
+			db.ExecuteNonQuery("insert into order_msg_records(ByOrderId,OrderStatus,created) values(@ByOrderId,@OrderStatus,@created);", args);
+		}
+	}
+
+	/// <summary>
+	/// Sends the message as raw UTF-8 bytes to the local service on TCP port 19730, with no length
+	/// prefix or terminator. If the connect or send fails, the error is ignored and the message is
+	/// lost.
+	/// </summary>
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private static void msgsend(object msg)
+	{
+		IPAddress address = IPAddress.Parse("127.0.0.1");
+		Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+		try
+		{
+			socket.Connect(new IPEndPoint(address, 19730));
+			byte[] bytes = Encoding.UTF8.GetBytes(msg.ToString());
+			socket.Send(bytes);
+		}
+		catch
+		{
+		}
+		socket.Close();
+		socket.Dispose();
+	}
+}

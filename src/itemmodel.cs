@@ -1,0 +1,10 @@
+    class itemmodel
+    {
+        public string error;
+
+    }
+
+    public class Data
+    {
+        public string id;
+    }
