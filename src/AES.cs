@@ -26,7 +26,7 @@ public sealed class AES
 
         using (AesCryptoServiceProvider aesProvider = new AesCryptoServiceProvider())
         {
-            aesProvider.Key = Encoding.UTF8.GetBytes("qaz_wsx3");
+            aesProvider.Key = Encoding.UTF8.GetBytes("qaz_wsx3qaz_wsx3");
             aesProvider.Mode = CipherMode.ECB;//Specifies the mode, or block chaining (可选择：CBC，ECB)
             aesProvider.Padding = PaddingMode.PKCS7;//Specifies the padding mode (可选择：None，PKCS7，Zeros，ANSIX923，ISO10125)
             using (ICryptoTransform cryptoTransform = aesProvider.CreateEncryptor())
@@ -48,7 +48,7 @@ public sealed class AES
     {
         using (AesCryptoServiceProvider aesProvider = new AesCryptoServiceProvider())
         {
-            aesProvider.Key = Encoding.UTF8.GetBytes("qaz_wsx3");
+            aesProvider.Key = Encoding.UTF8.GetBytes("qaz_wsx3qaz_wsx3");
             aesProvider.Mode = CipherMode.ECB;//Specifies the mode, or block chaining (可选择：CBC，ECB)
             aesProvider.Padding = PaddingMode.PKCS7;//Specifies the padding mode (可选择：None，PKCS7，Zeros，ANSIX923，ISO10125)
             using (ICryptoTransform cryptoTransform = aesProvider.CreateDecryptor())

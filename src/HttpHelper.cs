@@ -17,7 +17,7 @@ using System.IO;
                 Webrequest.ContentLength = Encoding.UTF8.GetByteCount(postData); //设置发送长度
                 // StreamWriter负责发送自定义请求数据
                 Stream RequestStream = Webrequest.GetRequestStream();  //建立用于提交数据的Stream对象，将数据写入输出流
-                StreamWriter sw = new StreamWriter(RequestStream, Encoding.GetEncoding("UTF-8")); //编码方式为UTF-8
+                StreamWriter sw = new StreamWriter(RequestStream, new UTF8Encoding(false)); //编码方式为UTF-8（不写BOM，长度与ContentLength一致）
                 sw.Write(postData);
                 sw.Close();
                 // StreamReader负责接收自定义请求的返回值

@@ -455,7 +455,7 @@ internal class OrderSync
 						if (text7.Contains("等待运送"))
 						{
 							string item = obj2.ToString();
-							Regex regex = new Regex("(已(发货|揽收)(.+?)[^\\u0000-\\u00FF]{5,}+)");
+							Regex regex = new Regex("(已(发货|揽收)(.+?)[^\\u0000-\\u00FF]{5,})");
 							if (regex.IsMatch(item))
 							{
 								text10 = regex.Match(item).Groups[1].Value.Trim();
