@@ -22,7 +22,7 @@ using System.Text.RegularExpressions;
         {
             string r = "";
 
-            MatchCollection mc = Regex.Matches(str, @"\\u([\w]{2})([\w]{2})", System.Text.RegularExpressions.RegexOptions.Compiled | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            MatchCollection mc = Regex.Matches(str, @"\\u([0-9a-f]{2})([0-9a-f]{2})", System.Text.RegularExpressions.RegexOptions.Compiled | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
             byte[] bts = new byte[2];
 
@@ -43,7 +43,7 @@ using System.Text.RegularExpressions;
         public  static string ToGB2312_2(string str)  
 	    {  
 	      //拼接正则表达式  
-	       MatchCollection mc = Regex.Matches(str, @"&#x[\w]{4,6};"); 
+	       MatchCollection mc = Regex.Matches(str, @"&#x[0-9a-fA-F]{4,6};"); 
 	      if ( mc != null && mc.Count > 0 )  
 	       {  
 	          foreach (Match m in mc) 
@@ -57,7 +57,8 @@ using System.Text.RegularExpressions;
 	                 int Ochat =Convert.ToInt32(t.Substring(2), 16);//截取剩余部分转换  
 	                  bts[0] = (byte)Ochat;//小字节  
 	                bts[1] =(byte)yuLa;//大字节  
-	                str = str.Replace(m.Value,Encoding.Unicode.GetString(bts));  
+	                // 五、六位的值超出两个字节，按UTF-32整体转换
+	                str = str.Replace(m.Value, t.Length > 4 ? Encoding.UTF32.GetString(BitConverter.GetBytes(Convert.ToInt32(t, 16))) : Encoding.Unicode.GetString(bts));  
 	                 }  
 	            }  
 	           return str;  

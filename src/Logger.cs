@@ -22,7 +22,7 @@ class Logger
                 }
 
                 fpath = Path.Combine(fpath, fileName + ".txt");
-                File.WriteAllText(fpath, str,Encoding.Default);
+                File.AppendAllText(fpath, str + Environment.NewLine, Encoding.Default);
             }
             catch
             {

@@ -381,7 +381,7 @@ internal class OrderSync
 		thread.Start(parameter);
 	}
 
-	[MethodImpl(MethodImplOptions.NoInlining)]
+	[MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
 	private static void getL(object obj)
 	{
 		ArrayList arrayList = (ArrayList)obj;

@@ -70,12 +70,15 @@ public class ToModel
                     // a value type, reflection stores that type's default instead.
                     if (node.InnerText != "")
                     {
-                        // Guid has its own branch because Convert.ChangeType cannot turn a string
-                        // into a Guid.
-                        if (p.PropertyType == typeof(Guid))
+                        // A nullable property takes its underlying type. Guid and enums have their
+                        // own branches because Convert.ChangeType cannot turn a string into either.
+                        Type type = Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType;
+                        if (type == typeof(Guid))
                             p.SetValue(SampleModel, new Guid(node.InnerText), null);
+                        else if (type.IsEnum)
+                            p.SetValue(SampleModel, Enum.Parse(type, node.InnerText), null);
                         else
-                            p.SetValue(SampleModel, Convert.ChangeType(node.InnerText, p.PropertyType), null);
+                            p.SetValue(SampleModel, Convert.ChangeType(node.InnerText, type), null);
                     }
                     else p.SetValue(SampleModel, null, null);
                 }

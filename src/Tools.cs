@@ -25,8 +25,8 @@ using System.IO;
             Stream resStream = myres.GetResponseStream();
             //以put的形式创建Streamreader
             StreamReader sr = new StreamReader(resStream, System.Text.Encoding.UTF8);
-            //把Streamreader信息转为字符串
-            return sr.ReadToEnd();
+            //把Streamreader信息转为字符串，读完释放响应，连接还回连接池
+            using (myres) return sr.ReadToEnd();
         }
 
         /// <summary>
@@ -79,7 +79,8 @@ using System.IO;
 
         private static string ReplaceChar(string str)
         {
-            string temp = str;
+            // 值中的双引号写成两个，加引号的字段才能原样读回
+            string temp = str.Replace("\"", "\"\"");
             if (temp.IndexOf("0") == 0 || temp.IndexOf("-") == 0 || temp.IndexOf("+0") == 0 || temp.IndexOf("=") == 0)
             {
                 if (IsNum(temp))

@@ -73,7 +73,7 @@ public class HelperTests
         string path = Path.Combine(Path.GetTempPath(), "export-test.csv");
         File.WriteAllText(path, "old");
         Tools.ExportToSvc(table, path);
-        Assert.Equal(new[] { "Id,Name", "007,\"a,b\"\t", "\"0ab\"\t,\"say \"hi\"\"\t", "-5,", "x,\" pad\"\t" },
+        Assert.Equal(new[] { "Id,Name", "007,\"a,b\"\t", "\"0ab\"\t,\"say \"\"hi\"\"\"\t", "-5,", "x,\" pad\"\t" },
             File.ReadAllLines(path, Encoding.Default));
     }
 
@@ -103,13 +103,27 @@ public class HelperTests
         Assert.True(config.Sync);
         Assert.Equal(3, config.syncAllPage);
         Assert.Null(ToModel.XMLToModelRead(path + ".missing", new Config()));
+
+        Assert.True(ToModel.ModelToXMLSave(path, new Schedule { Page = 2, Day = DayOfWeek.Friday }));
+        Schedule schedule = (Schedule)ToModel.XMLToModelRead(path, new Schedule());
+        Assert.Equal(2, schedule.Page);
+        Assert.Equal(DayOfWeek.Friday, schedule.Day);
+    }
+
+    public class Schedule
+    {
+        public int? Page { get; set; }
+        public DayOfWeek Day { get; set; }
     }
 
     [Fact]
-    public void LoggerWritesUnderStartupPath()
+    public void LoggerAddsToTheDayFileUnderStartupPath()
     {
+        string path = Path.Combine(Application.StartupPath, "log", "helper-test.txt");
+        if (File.Exists(path)) File.Delete(path);
         Logger.wLog("记录一条", "helper-test");
-        Assert.Equal("记录一条", File.ReadAllText(Path.Combine(Application.StartupPath, "log", "helper-test.txt"), Encoding.Default));
+        Logger.wLog("再记一条", "helper-test");
+        Assert.Equal(new[] { "记录一条", "再记一条" }, File.ReadAllLines(path, Encoding.Default));
     }
 
     [Fact]
