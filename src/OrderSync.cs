@@ -41,19 +41,19 @@ internal class OrderSync
 	{
 		// Converted first so the Chinese literal checks below run on the converted text.
 		html = GB2312UnicodeConverter.ToGB2312_2(html);
-		string text = string.Empty;
-		string text2 = string.Empty;
-		string text3 = string.Empty;
-		string text4 = string.Empty;
-		string text5 = string.Empty;
-		string text6 = string.Empty;
+		string itemId = string.Empty;
+		string createTime = string.Empty;
+		string itemTitle = string.Empty;
+		string price = string.Empty;
+		string itemCount = string.Empty;
+		string orderId = string.Empty;
 		try
 		{
 			SQLiteHelper sqlitehelper = new SQLiteHelper(dbpath);
 			Regex regex = new Regex("tbnick=(.+?)&", RegexOptions.IgnoreCase);
 			// Takes the text between "tbnick=" and the next '&'. If the URL has no such part, this
 			// is an empty string, and that empty string becomes @OrderId.
-			text6 = regex.Match(url).Groups[1].Value.Trim();
+			orderId = regex.Match(url).Groups[1].Value.Trim();
 			bool detailLayout = false;
 			// Three page shapes are handled. A page with createTime but without the payment-number
 			// or contact labels is read by one pattern here. Otherwise it goes to the
@@ -66,15 +66,15 @@ internal class OrderSync
 					if (regex.IsMatch(html))
 					{
 						Match match = regex.Match(html);
-						text3 = match.Groups[1].Value.Trim();
-						text4 = match.Groups[2].Value.Trim();
-						text5 = match.Groups[3].Value.Trim();
+						itemTitle = match.Groups[1].Value.Trim();
+						price = match.Groups[2].Value.Trim();
+						itemCount = match.Groups[3].Value.Trim();
 						regex = new Regex("itemId\\\\u0022:(.+?),.+?ItemPic\\\\u0022:(.+?),", RegexOptions.IgnoreCase);
 						if (regex.IsMatch(html))
 						{
 							match = regex.Match(html);
-							text = match.Groups[1].Value.Trim().Replace("\\\\u002F", "/").Replace("\\\\u003A", ":");
-							text2 = match.Groups[2].Value.Trim();
+							itemId = match.Groups[1].Value.Trim().Replace("\\\\u002F", "/").Replace("\\\\u003A", ":");
+							createTime = match.Groups[2].Value.Trim();
 						}
 					}
 				}
@@ -95,13 +95,13 @@ internal class OrderSync
 				// match.
 				html = html.Replace("\\\\", "");
 				regex = new Regex("\\\\u0022itemId\\\\u0022:(.+?)\\\\u0022");
-				text = regex.Match(html).Groups[1].Value.Trim();
+				itemId = regex.Match(html).Groups[1].Value.Trim();
 				regex = new Regex("\\\\u0022createTime\\\\u0022:\\\\u0022(.+?)\\\\u0022");
-				text2 = regex.Match(html).Groups[1].Value.Trim();
+				createTime = regex.Match(html).Groups[1].Value.Trim();
 				regex = new Regex("\\\\u0022itemTitle\\\\u0022:(.+?),.+?:(.+?),.+?price\\\\u0022:\\\\u0022(.+?)\\\\u0022");
-				text3 = regex.Match(html).Groups[1].Value.Trim();
-				text4 = regex.Match(html).Groups[2].Value.Trim();
-				text5 = regex.Match(html).Groups[3].Value.Trim();
+				itemTitle = regex.Match(html).Groups[1].Value.Trim();
+				price = regex.Match(html).Groups[2].Value.Trim();
+				itemCount = regex.Match(html).Groups[3].Value.Trim();
 			}
 			else
 			{
@@ -117,71 +117,71 @@ internal class OrderSync
 					regex = new Regex("ItemTitle\\\\u0022:(.+?)},.+?createTime\\\\u0022:(.+?),.+?ItemPic\\\\u0022:(.+?),", RegexOptions.IgnoreCase);
 					if (regex.IsMatch(html))
 					{
-						Match match3 = regex.Match(html);
-						text3 = match3.Groups[1].Value.Trim();
-						text4 = match3.Groups[2].Value.Trim();
+						Match match = regex.Match(html);
+						itemTitle = match.Groups[1].Value.Trim();
+						price = match.Groups[2].Value.Trim();
 						// On these page shapes createTime is cleared, so the update below writes
 						// an empty createTime.
-						text2 = "";
+						createTime = "";
 					}
 					else
 					{
 						regex = new Regex("ItemTitle\\\\u0022:(.+?),.+?originalPrice(.+?)payment", RegexOptions.IgnoreCase);
 						if (regex.IsMatch(html))
 						{
-							Match match4 = regex.Match(html);
-							text3 = match4.Groups[1].Value.Trim();
-							text4 = match4.Groups[2].Value.Trim();
-							text2 = "";
+							Match match = regex.Match(html);
+							itemTitle = match.Groups[1].Value.Trim();
+							price = match.Groups[2].Value.Trim();
+							createTime = "";
 						}
 						else
 						{
 							regex = new Regex("ItemTitle\\\\u0022:(.+?)},.+?originalPrice(.+?)payment", RegexOptions.IgnoreCase);
 							if (regex.IsMatch(html))
 							{
-								Match match5 = regex.Match(html);
-								text3 = match5.Groups[1].Value.Trim();
-								text2 = "";
+								Match match = regex.Match(html);
+								itemTitle = match.Groups[1].Value.Trim();
+								createTime = "";
 							}
 							else
 							{
 								regex = new Regex("itemTitle\\\\u0022:(.+?)},.+?originalPrice(.+?):(.+?).*,", RegexOptions.IgnoreCase);
 								if (regex.IsMatch(html))
 								{
-									Match match6 = regex.Match(html);
-									text3 = match6.Groups[1].Value.Trim();
-									text4 = match6.Groups[3].Value.Trim();
-									text2 = "";
+									Match match = regex.Match(html);
+									itemTitle = match.Groups[1].Value.Trim();
+									price = match.Groups[3].Value.Trim();
+									createTime = "";
 								}
 								else
 								{
 									regex = new Regex("ItemTitle\\\\u0022:(.+?),.+?payment(.+?)payTime", RegexOptions.IgnoreCase);
 									if (regex.IsMatch(html))
 									{
-										Match match7 = regex.Match(html);
-										text3 = match7.Groups[1].Value.Trim();
-										text4 = match7.Groups[2].Value.Trim();
-										text2 = "";
+										Match match = regex.Match(html);
+										itemTitle = match.Groups[1].Value.Trim();
+										price = match.Groups[2].Value.Trim();
+										createTime = "";
 									}
 									else
 									{
 										regex = new Regex("ItemTitle\":(.+?),(.+?)createTime(.+?).*,", RegexOptions.IgnoreCase);
 										if (regex.IsMatch(html))
 										{
-											Match match8 = regex.Match(html);
-											text3 = match8.Groups[1].Value.Trim();
-											text4 = match8.Groups[2].Value.Trim();
-											text2 = "";
+											Match match = regex.Match(html);
+											itemTitle = match.Groups[1].Value.Trim();
+											price = match.Groups[2].Value.Trim();
+											createTime = "";
 										}
 										else
 										{
 											regex = new Regex("ItemTitle\":(.+?),(.+?)itemId(.+?),.+?title(.+?)num", RegexOptions.IgnoreCase);
 											if (regex.IsMatch(html))
 											{
-												Match match9 = regex.Match(html);
-												text3 = match9.Groups[1].Value.Trim();
-												text4 = match9.Groups[2].Value.Trim().Replace("\\\\u0022", "").Replace("\\\\u007D", "");
-												text2 = "";
+												Match match = regex.Match(html);
+												itemTitle = match.Groups[1].Value.Trim();
+												price = match.Groups[2].Value.Trim().Replace("\\\\u0022", "").Replace("\\\\u007D", "");
+												createTime = "";
 											}
 										}
 									}
@@ -195,86 +195,86 @@ internal class OrderSync
 					regex = new Regex("itemId\\\\u0022:(.+?),.+?itemTitle\\\\u0022:(.+?),.+?itemPic\\\\u0022:(.+?),.+?createTime\\\\u0022:(.+?),.+?price\\\\u0022:(.+?),", RegexOptions.IgnoreCase);
 					if (regex.IsMatch(html))
 					{
-						Match match13 = regex.Match(html);
-						text3 = match13.Groups[1].Value.Trim();
-						text4 = match13.Groups[2].Value.Trim();
-						text5 = match13.Groups[3].Value.Trim();
-						text = match13.Groups[4].Value.Trim();
-						text2 = match13.Groups[5].Value.Trim();
+						Match match = regex.Match(html);
+						itemTitle = match.Groups[1].Value.Trim();
+						price = match.Groups[2].Value.Trim();
+						itemCount = match.Groups[3].Value.Trim();
+						itemId = match.Groups[4].Value.Trim();
+						createTime = match.Groups[5].Value.Trim();
 					}
 					else
 					{
 						regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"title\":(.+?),\"picPath\":(.+?)num", RegexOptions.IgnoreCase);
 						if (regex.IsMatch(html))
 						{
-							Match match14 = regex.Match(html);
-							text3 = match14.Groups[3].Value.Trim();
-							text4 = match14.Groups[4].Value.Trim();
-							text5 = match14.Groups[5].Value.Trim();
-							text = match14.Groups[1].Value.Trim();
-							text2 = match14.Groups[2].Value.Trim();
+							Match match = regex.Match(html);
+							itemTitle = match.Groups[3].Value.Trim();
+							price = match.Groups[4].Value.Trim();
+							itemCount = match.Groups[5].Value.Trim();
+							itemId = match.Groups[1].Value.Trim();
+							createTime = match.Groups[2].Value.Trim();
 						}
 						else
 						{
 							regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"itemTitle\":(.+?),\"createTime\":(.+?)originalPrice\":(.+?),", RegexOptions.IgnoreCase);
 							if (regex.IsMatch(html))
 							{
-								Match match15 = regex.Match(html);
-								text3 = match15.Groups[1].Value.Trim();
-								text4 = match15.Groups[2].Value.Trim();
-								text5 = match15.Groups[3].Value.Trim();
-								text = match15.Groups[4].Value.Trim();
-								text2 = match15.Groups[5].Value.Trim();
+								Match match = regex.Match(html);
+								itemTitle = match.Groups[1].Value.Trim();
+								price = match.Groups[2].Value.Trim();
+								itemCount = match.Groups[3].Value.Trim();
+								itemId = match.Groups[4].Value.Trim();
+								createTime = match.Groups[5].Value.Trim();
 							}
 							else
 							{
 								regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"itemTitle\":(.+?),\"picPath\\\\u0022:(.+?)num", RegexOptions.IgnoreCase);
 								if (regex.IsMatch(html))
 								{
-									Match match16 = regex.Match(html);
-									text3 = match16.Groups[1].Value.Trim();
-									text4 = match16.Groups[2].Value.Trim();
-									text5 = match16.Groups[3].Value.Trim();
+									Match match = regex.Match(html);
+									itemTitle = match.Groups[1].Value.Trim();
+									price = match.Groups[2].Value.Trim();
+									itemCount = match.Groups[3].Value.Trim();
 								}
 								else
 								{
 									regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"itemTitle\":(.+?),\"price\":(.+?),", RegexOptions.IgnoreCase);
 									if (regex.IsMatch(html))
 									{
-										Match match17 = regex.Match(html);
-										text = match17.Groups[1].Value.Trim();
-										text2 = match17.Groups[2].Value.Trim();
-										text3 = match17.Groups[3].Value.Trim();
-										text4 = match17.Groups[4].Value.Trim();
-										text5 = match17.Groups[5].Value.Trim();
+										Match match = regex.Match(html);
+										itemId = match.Groups[1].Value.Trim();
+										createTime = match.Groups[2].Value.Trim();
+										itemTitle = match.Groups[3].Value.Trim();
+										price = match.Groups[4].Value.Trim();
+										itemCount = match.Groups[5].Value.Trim();
 									}
 									else
 									{
 										regex = new Regex("createTime\":(.+?),.+?itemId\":(.+?),.+?itemTitle\":(.+?),.+?price\":(.+?),.+?picPath\":(.+?)}", RegexOptions.IgnoreCase);
 										if (regex.IsMatch(html))
 										{
-											Match match18 = regex.Match(html);
-											text3 = match18.Groups[1].Value.Trim();
-											text4 = match18.Groups[2].Value.Trim();
-											text5 = match18.Groups[3].Value.Trim();
-											text2 = "";
+											Match match = regex.Match(html);
+											itemTitle = match.Groups[1].Value.Trim();
+											price = match.Groups[2].Value.Trim();
+											itemCount = match.Groups[3].Value.Trim();
+											createTime = "";
 										}
 										else
 										{
 											regex = new Regex("createTime\":(.+?),\"itemId\":(.+?),\"itemTitle\":(.+?)}.+?orderInfoFoot.+?price\":(.+?),", RegexOptions.IgnoreCase);
 											if (regex.IsMatch(html))
 											{
-												Match match19 = regex.Match(html);
-												text3 = match19.Groups[1].Value.Trim();
-												text4 = match19.Groups[2].Value.Trim();
-												text5 = match19.Groups[3].Value.Trim();
+												Match match = regex.Match(html);
+												itemTitle = match.Groups[1].Value.Trim();
+												price = match.Groups[2].Value.Trim();
+												itemCount = match.Groups[3].Value.Trim();
 											}
 											else
 											{
 												// No pattern matched. The title is stored as "已删除"
 												// and createTime as empty.
-												text3 = "已删除";
-												text2 = "";
+												itemTitle = "已删除";
+												createTime = "";
 											}
 										}
 									}
@@ -288,36 +288,36 @@ internal class OrderSync
 			{
 				form1.txt_DebugLog.Text = string.Format("{0}\r\n{1}\r\n{2}\r\n{3}\r\n{4}", new object[]
 				{
-					text,
-					text2,
-					text3,
-					text4,
-					text5
+					itemId,
+					createTime,
+					itemTitle,
+					price,
+					itemCount
 				});
 			}
 			else
 			{
 				SQLiteParameter[] para = new SQLiteParameter[]
 				{
-					new SQLiteParameter("@OrderId", text6),
-					new SQLiteParameter("@Id", text),
-					new SQLiteParameter("@createTime", text2),
-					new SQLiteParameter("@ItemTitle", text3),
-					new SQLiteParameter("@price", text4),
-					new SQLiteParameter("@ItemCount", text5),
-					new SQLiteParameter("@ItemOrgTitle", Regex.Replace(text3, "<[^>]+>", ""))
+					new SQLiteParameter("@OrderId", orderId),
+					new SQLiteParameter("@Id", itemId),
+					new SQLiteParameter("@createTime", createTime),
+					new SQLiteParameter("@ItemTitle", itemTitle),
+					new SQLiteParameter("@price", price),
+					new SQLiteParameter("@ItemCount", itemCount),
+					new SQLiteParameter("@ItemOrgTitle", Regex.Replace(itemTitle, "<[^>]+>", ""))
 				};
 				// Only an item row whose createTime is still empty is filled in. Once a row has a
 				// createTime, later detail pages for that Id do nothing.
 				DataTable dataTable = sqlitehelper.ExecuteQuery("select * from order_tbbaobei where Id = @Id and (createTime is null or createTime ='') limit 0,1", para);
 				if (dataTable.Rows.Count > 0)
 				{
-					string text7 = dataTable.Rows[0]["ItemTitle"].ToString();
-					string text8 = dataTable.Rows[0]["ItemCount"].ToString();
-					string text9 = dataTable.Rows[0]["OrderCreateDate"].ToString();
+					string storedTitle = dataTable.Rows[0]["ItemTitle"].ToString();
+					string storedCount = dataTable.Rows[0]["ItemCount"].ToString();
+					string orderCreateDate = dataTable.Rows[0]["OrderCreateDate"].ToString();
 					// A row that already has a title is simply completed with the parsed detail
 					// fields.
-					if (!string.IsNullOrWhiteSpace(text7))
+					if (!string.IsNullOrWhiteSpace(storedTitle))
 					{
 						sqlitehelper.ExecuteNonQuery("update order_tbbaobei SET createTime = @createTime,ItemTitle =@ItemTitle,price=@price,ItemCount=@ItemCount,ItemOrgTitle=@ItemOrgTitle where Id = @Id", para);
 					}
@@ -326,27 +326,27 @@ internal class OrderSync
 						// The row has no title. A row under the same PayId that already has a
 						// createTime is deleted, and the change is reported as a new order number.
 						// If there is no such row, this row is filled in as usual.
-						DataTable dataTable2 = sqlitehelper.ExecuteQuery("select Id,OrderCreateDate,ItemCount,ItemOrgTitle,price,ItemTitle from order_tbbaobei where PayId =@OrderId and createTime is not null and createTime != '' limit 0,1", para);
-						text7 = string.Empty;
-						if (dataTable2.Rows.Count > 0)
+						DataTable payRows = sqlitehelper.ExecuteQuery("select Id,OrderCreateDate,ItemCount,ItemOrgTitle,price,ItemTitle from order_tbbaobei where PayId =@OrderId and createTime is not null and createTime != '' limit 0,1", para);
+						string deletedId = string.Empty;
+						if (payRows.Rows.Count > 0)
 						{
-							text7 = dataTable2.Rows[0]["Id"].ToString();
+							deletedId = payRows.Rows[0]["Id"].ToString();
 							sqlitehelper.ExecuteNonQuery("delete from order_tbbaobei where Id = @DeleteId", new SQLiteParameter[]
 							{
-								new SQLiteParameter("@DeleteId", text7)
+								new SQLiteParameter("@DeleteId", deletedId)
 							});
-							string text10 = string.Format("[{0}]{1},{2},{3},{4}", new object[]
+							string message = string.Format("[{0}]{1},{2},{3},{4}", new object[]
 							{
-								text7,
-								text8,
-								text9,
-								text,
-								text2
+								deletedId,
+								storedCount,
+								orderCreateDate,
+								itemId,
+								createTime
 							});
 							// Passes the tbnick value and the old OrderCreateDate as the key for
 							// duplicate-message checks.
-							OrderSync.msgLog(form1, sqlitehelper, text6, text9, text10);
-							form1.onLog(string.Format("订单号有变化！{0}", text10));
+							OrderSync.msgLog(form1, sqlitehelper, orderId, orderCreateDate, message);
+							form1.onLog(string.Format("订单号有变化！{0}", message));
 						}
 						else
 						{
