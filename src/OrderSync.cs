@@ -385,142 +385,142 @@ internal class OrderSync
 	private static void getL(object obj)
 	{
 		ArrayList arrayList = (ArrayList)obj;
-		string text = arrayList[0].ToString();
-		string text2 = arrayList[1].ToString();
+		string html = arrayList[0].ToString();
+		string dbpath = arrayList[1].ToString();
 		Form1 form = (Form1)arrayList[2];
-		bool flag = (bool)arrayList[3];
-		if (!string.IsNullOrWhiteSpace(text))
+		bool debug = (bool)arrayList[3];
+		if (!string.IsNullOrWhiteSpace(html))
 		{
 			// Tags are stripped before the JSON is parsed and before the comparison, so a
 			// markup-only change still counts as "no change".
-			string text3 = Regex.Replace(text.ToString(), "<[^>]+>", "");
-			if (!OrderSync.LastHtml.Equals(text3))
+			string listText = Regex.Replace(html.ToString(), "<[^>]+>", "");
+			if (!OrderSync.LastHtml.Equals(listText))
 			{
-				OrderSync.LastHtml = text3;
-				string text4 = string.Empty;
-				string text6 = string.Empty;
-				string text7 = string.Empty;
-				string text8 = string.Empty;
+				OrderSync.LastHtml = listText;
+				string id = string.Empty;
+				string payId = string.Empty;
+				string orderItemName = string.Empty;
+				string itemTitle = string.Empty;
 				string text9 = string.Empty;
-				string text10 = string.Empty;
-				string text18 = string.Empty;
-				string text19 = string.Empty;
+				string status = string.Empty;
+				string taoYouName = string.Empty;
+				string price = string.Empty;
 				try
 				{
 					try
 					{
 						// Paging values are optional. If parsing fails, the form keeps its
 						// previous totalPage and currentPage.
-						form.totalPage = Convert.ToInt32(JObject.Parse(((object)JObject.Parse(text3)["model"]).ToString())["totalPage"]);
-						form.currentPage = Convert.ToInt32(JObject.Parse(((object)JObject.Parse(text3)["model"]).ToString())["currentPage"]);
+						form.totalPage = Convert.ToInt32(JObject.Parse(((object)JObject.Parse(listText)["model"]).ToString())["totalPage"]);
+						form.currentPage = Convert.ToInt32(JObject.Parse(((object)JObject.Parse(listText)["model"]).ToString())["currentPage"]);
 					}
 					catch
 					{
 					}
 					// A page without orderList throws here. The outer catch reports this as a
 					// fetch error and the page is skipped.
-					string text11 = ((object)JObject.Parse(text3)["orderList"]).ToString();
-					JArray jarray = JArray.Parse(text11);
-					SQLiteHelper dbHelper = new SQLiteHelper(text2);
+					string text11 = ((object)JObject.Parse(listText)["orderList"]).ToString();
+					JArray orderList = JArray.Parse(text11);
+					SQLiteHelper dbHelper = new SQLiteHelper(dbpath);
 					form.Invoke(new MethodInvoker(delegate()
 					{
-						form.txtStatas.AppendText(string.Format("列表数量：{0} -当前分页：{1}-总共分号：{2}\r\n", jarray.Count.ToString(), form.currentPage, form.totalPage));
+						form.txtStatas.AppendText(string.Format("列表数量：{0} -当前分页：{1}-总共分号：{2}\r\n", orderList.Count.ToString(), form.currentPage, form.totalPage));
 					}));
-					foreach (JToken tmp in jarray)
+					foreach (JToken order in orderList)
 					{
-						text4 = ((object)JObject.Parse(((object)tmp).ToString())["id"]).ToString();
-						string text5 = ((object)JObject.Parse(((object)JObject.Parse(((object)tmp).ToString())["defaultOperation"]).ToString())["startTime"]).ToString().Trim();
-						object obj2 = JArray.Parse(((object)JObject.Parse(((object)tmp).ToString())["operation"]).ToString());
+						id = ((object)JObject.Parse(((object)order).ToString())["id"]).ToString();
+						string itemStatus = ((object)JObject.Parse(((object)JObject.Parse(((object)order).ToString())["defaultOperation"]).ToString())["startTime"]).ToString().Trim();
+						object json = JArray.Parse(((object)JObject.Parse(((object)order).ToString())["operation"]).ToString());
 						// The text of the first operation is itself a JSON string, so it is parsed
 						// a second time. The pay id, operation name and price come from that inner
 						// object.
-						obj2 = (((JArray)obj2)[0]["text"]).ToString();
-						text6 = ((object)JObject.Parse(obj2.ToString())["id"]).ToString().Trim();
-						text8 = ((object)JObject.Parse(obj2.ToString())["operationName"]).ToString().Trim();
+						json = (((JArray)json)[0]["text"]).ToString();
+						payId = ((object)JObject.Parse(json.ToString())["id"]).ToString().Trim();
+						itemTitle = ((object)JObject.Parse(json.ToString())["operationName"]).ToString().Trim();
 						try
 						{
-							text7 = ((object)JObject.Parse(obj2.ToString())["price"]).ToString().Trim();
-							text7 = "" + text7;
+							orderItemName = ((object)JObject.Parse(json.ToString())["price"]).ToString().Trim();
+							orderItemName = "" + orderItemName;
 						}
 						catch
 						{
-							text7 = "";
+							orderItemName = "";
 						}
-						obj2 = JObject.Parse(((object)JObject.Parse(((object)tmp).ToString())[StringLookup.ol99ukmDA(5460)]).ToString());
-						text9 = ((object)JObject.Parse(obj2.ToString())[StringLookup.ol99ukmDA(5478)]).ToString().Trim();
-						obj2 = JObject.Parse(((object)JObject.Parse(((object)tmp).ToString())["statusText"]).ToString());
-						text10 = ((object)JObject.Parse(obj2.ToString())["text"]).ToString().Trim();
+						json = JObject.Parse(((object)JObject.Parse(((object)order).ToString())[StringLookup.ol99ukmDA(5460)]).ToString());
+						text9 = ((object)JObject.Parse(json.ToString())[StringLookup.ol99ukmDA(5478)]).ToString().Trim();
+						json = JObject.Parse(((object)JObject.Parse(((object)order).ToString())["statusText"]).ToString());
+						status = ((object)JObject.Parse(json.ToString())["text"]).ToString().Trim();
 						// A "waiting for shipment" item whose status JSON mentions shipped or
 						// collected takes that phrase as its status instead.
-						if (text7.Contains("等待运送"))
+						if (orderItemName.Contains("等待运送"))
 						{
-							string item = obj2.ToString();
+							string item = json.ToString();
 							Regex regex = new Regex("(已(发货|揽收)(.+?)[^\\u0000-\\u00FF]{5,})");
 							if (regex.IsMatch(item))
 							{
-								text10 = regex.Match(item).Groups[1].Value.Trim();
+								status = regex.Match(item).Groups[1].Value.Trim();
 							}
 						}
 						try
 						{
-							if (text7.Contains("关单"))
+							if (orderItemName.Contains("关单"))
 							{
-								text7 = "已关闭";
-								text19 = "";
+								orderItemName = "已关闭";
+								price = "";
 							}
-							text19 = ((object)JObject.Parse(obj2.ToString())["orderInfo"]).ToString().Trim();
-							text19 = "" + text19;
+							price = ((object)JObject.Parse(json.ToString())["orderInfo"]).ToString().Trim();
+							price = "" + price;
 							// Items with a 60-day or 7-day note get a marker that prompts a
 							// double-click refresh, and their price is cleared.
-							if (text19.Contains("60天") || text7.Contains("60天"))
+							if (price.Contains("60天") || orderItemName.Contains("60天"))
 							{
-								text7 = "双击宝贝更新";
-								text19 = "";
+								orderItemName = "双击宝贝更新";
+								price = "";
 							}
-							else if (text19.Contains("7天") || text7.Contains("7天"))
+							else if (price.Contains("7天") || orderItemName.Contains("7天"))
 							{
-								text7 = "双击宝贝更新";
-								text19 = "";
+								orderItemName = "双击宝贝更新";
+								price = "";
 							}
 						}
 						catch
 						{
-							text19 = "";
+							price = "";
 						}
 						// The leading digit of this value decides the type: "2…" becomes 订单 and
 						// "3…" becomes 退款. Anything else, including empty, stays empty.
-						if (text19.StartsWith("2"))
+						if (price.StartsWith("2"))
 						{
-							text18 = "订单";
+							taoYouName = "订单";
 						}
-						else if (text19.StartsWith("3"))
+						else if (price.StartsWith("3"))
 						{
-							text18 = "退款";
+							taoYouName = "退款";
 						}
 						else
 						{
-							text18 = string.Empty;
+							taoYouName = string.Empty;
 						}
-						if (flag)
+						if (debug)
 						{
 							form.Invoke(new MethodInvoker(delegate()
 							{
-								form.txt_DebugLog.AppendText(text10 + "\r\n");
+								form.txt_DebugLog.AppendText(status + "\r\n");
 							}));
 						}
 						else
 						{
 							SQLiteParameter[] para = new SQLiteParameter[]
 							{
-								new SQLiteParameter("@Id", text4),
-								new SQLiteParameter("@PayId", text6),
-								new SQLiteParameter("@ItemTitle", text8),
-								new SQLiteParameter("@OrderItemName", text7),
+								new SQLiteParameter("@Id", id),
+								new SQLiteParameter("@PayId", payId),
+								new SQLiteParameter("@ItemTitle", itemTitle),
+								new SQLiteParameter("@OrderItemName", orderItemName),
 								new SQLiteParameter(StringLookup.ol99ukmDA(6168), text9),
-								new SQLiteParameter("@Status", text10),
-								new SQLiteParameter("@TaoYouName", text18),
-								new SQLiteParameter("@price", text19),
-								new SQLiteParameter("@ItemStatus", text5),
+								new SQLiteParameter("@Status", status),
+								new SQLiteParameter("@TaoYouName", taoYouName),
+								new SQLiteParameter("@price", price),
+								new SQLiteParameter("@ItemStatus", itemStatus),
 								new SQLiteParameter("@now", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")),
 								new SQLiteParameter("@StoreName", form.taobaoUser)
 							};
@@ -537,8 +537,8 @@ internal class OrderSync
 										form.txtStatas.AppendText(string.Format("入库 订单号:{0} {1},{2}\r\n", new object[]
 										{
 											DateTime.Now.ToString(),
-											text4,
-											text10
+											id,
+											status
 										}));
 									}));
 								}
@@ -550,18 +550,18 @@ internal class OrderSync
 									}));
 								}
 							}
-							else if (!dataTable.Rows[0]["Status"].ToString().Equals(text10))
+							else if (!dataTable.Rows[0]["Status"].ToString().Equals(status))
 							{
 								// LeaveMsg and OrderItemName are overwritten only when the stored
 								// status was blank (unless the new status is closed or waiting for
 								// pickup), or when a stored "交易成功" goes back to in transit,
 								// waiting for pickup or paid. Every other change updates only the
 								// status columns.
-								if ((dataTable.Rows[0]["Status"] == null || string.IsNullOrWhiteSpace(dataTable.Rows[0]["Status"].ToString().Trim())) && !text10.Equals("交易关闭") && !text10.Equals("等待物流接单"))
+								if ((dataTable.Rows[0]["Status"] == null || string.IsNullOrWhiteSpace(dataTable.Rows[0]["Status"].ToString().Trim())) && !status.Equals("交易关闭") && !status.Equals("等待物流接单"))
 								{
 									dbHelper.ExecuteNonQuery("update order_tbbaobei SET LeaveMsg = @Status,OrderItemName=@OrderItemName,Status =@Status,ItemStatus =@ItemStatus,update_time = @now where Id = @Id", para);
 								}
-								else if (dataTable.Rows[0]["Status"] != null && dataTable.Rows[0]["Status"].ToString().Trim().Equals("交易成功") && (text10.Equals("快递在途中") || text10.Equals("等待物流接单") || text10.Equals("买家已付款")))
+								else if (dataTable.Rows[0]["Status"] != null && dataTable.Rows[0]["Status"].ToString().Trim().Equals("交易成功") && (status.Equals("快递在途中") || status.Equals("等待物流接单") || status.Equals("买家已付款")))
 								{
 									dbHelper.ExecuteNonQuery("update order_tbbaobei SET LeaveMsg = @Status,OrderItemName=@OrderItemName,Status =@Status,ItemStatus =@ItemStatus,update_time = @now where Id = @Id", para);
 								}
@@ -577,25 +577,25 @@ internal class OrderSync
 									form.txtStatas.AppendText(string.Format("{0} 订单号{1}：{2} - {3}\r\n", new object[]
 									{
 										DateTime.Now.ToString(),
-										text4,
+										id,
 										dataTable.Rows[0]["Status"].ToString(),
-										text10
+										status
 									}));
-									string text20 = dataTable.Rows[0]["ItemTitle"].ToString();
+									string storedTitle = dataTable.Rows[0]["ItemTitle"].ToString();
 									// A notice is sent only for rows that already have an
 									// ItemTitle.
-									if (!string.IsNullOrWhiteSpace(text20))
+									if (!string.IsNullOrWhiteSpace(storedTitle))
 									{
-										string text21 = string.Format("[{0}]{1},{2},{3},{4}", new object[]
+										string message = string.Format("[{0}]{1},{2},{3},{4}", new object[]
 										{
-											text20,
-											text8,
-											text10,
+											storedTitle,
+											itemTitle,
+											status,
 											dataTable.Rows[0][StringLookup.ol99ukmDA(20046)].ToString(),
 											dataTable.Rows[0]["Status"].ToString()
 										});
-										OrderSync.msgLog(form, dbHelper, text4, text10, text21);
-										form.onLog(string.Format("订单号有变化！{0}", text21));
+										OrderSync.msgLog(form, dbHelper, id, status, message);
+										form.onLog(string.Format("订单号有变化！{0}", message));
 									}
 								}));
 							}
@@ -603,11 +603,11 @@ internal class OrderSync
 					}
 					dbHelper.closeConn();
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
 					form.Invoke(new MethodInvoker(delegate()
 					{
-						form.txtStatas.AppendText(string.Format("{0} 获取数据出错{1}\r\n", DateTime.Now.ToString(), ex2.Message));
+						form.txtStatas.AppendText(string.Format("{0} 获取数据出错{1}\r\n", DateTime.Now.ToString(), ex.Message));
 					}));
 				}
 			}
