@@ -26,7 +26,6 @@ internal class OrderSync
 	/// </summary>
 	public static string LastHtml = string.Empty;
 
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void getDetailsHtml(string html, string url, string dbpath, Form1 form1)
 	{
 		OrderSync.getDetailsHtml(html, url, dbpath, form1, false);
@@ -36,7 +35,6 @@ internal class OrderSync
 	/// With Debug set, the extracted fields are shown in txt_DebugLog and the database is not
 	/// touched. Every exception is caught and reported through onLog.
 	/// </summary>
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void getDetailsHtml(string html, string url, string dbpath, Form1 form1, bool Debug = false)
 	{
 		// Converted first so the Chinese literal checks below run on the converted text.
@@ -82,10 +80,7 @@ internal class OrderSync
 				{
 					// Keeps only the text after the first '龘'. If the marker is missing, index 1
 					// throws and the outer catch logs it.
-					html = html.Split(new char[]
-					{
-						'龘'
-					})[1];
+					html = html.Split('龘')[1];
 					detailLayout = true;
 				}
 			}
@@ -286,14 +281,7 @@ internal class OrderSync
 			}
 			if (Debug)
 			{
-				form1.txt_DebugLog.Text = string.Format("{0}\r\n{1}\r\n{2}\r\n{3}\r\n{4}", new object[]
-				{
-					itemId,
-					createTime,
-					itemTitle,
-					price,
-					itemCount
-				});
+				form1.txt_DebugLog.Text = string.Format("{0}\r\n{1}\r\n{2}\r\n{3}\r\n{4}", itemId, createTime, itemTitle, price, itemCount);
 			}
 			else
 			{
@@ -335,14 +323,7 @@ internal class OrderSync
 							{
 								new SQLiteParameter("@DeleteId", deletedId)
 							});
-							string message = string.Format("[{0}]{1},{2},{3},{4}", new object[]
-							{
-								deletedId,
-								storedCount,
-								orderCreateDate,
-								itemId,
-								createTime
-							});
+							string message = string.Format("[{0}]{1},{2},{3},{4}", deletedId, storedCount, orderCreateDate, itemId, createTime);
 							// Passes the tbnick value and the old OrderCreateDate as the key for
 							// duplicate-message checks.
 							OrderSync.msgLog(form1, sqlitehelper, orderId, orderCreateDate, message);
@@ -367,7 +348,6 @@ internal class OrderSync
 	/// Returns at once. The list is parsed on a background thread so the UI is never blocked, and
 	/// that thread does not keep the process alive on exit.
 	/// </summary>
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	public static void getList(string html, string dbpath, Form1 form1, bool Debug = false)
 	{
 		ArrayList arrayList = new ArrayList();
@@ -375,13 +355,12 @@ internal class OrderSync
 		arrayList.Add(dbpath);
 		arrayList.Add(form1);
 		arrayList.Add(Debug);
-		object parameter = arrayList;
 		Thread thread = new Thread(new ParameterizedThreadStart(OrderSync.getL));
 		thread.IsBackground = true;
-		thread.Start(parameter);
+		thread.Start(arrayList);
 	}
 
-	[MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.Synchronized)]
+	[MethodImpl(MethodImplOptions.Synchronized)]
 	private static void getL(object obj)
 	{
 		ArrayList arrayList = (ArrayList)obj;
@@ -393,7 +372,7 @@ internal class OrderSync
 		{
 			// Tags are stripped before the JSON is parsed and before the comparison, so a
 			// markup-only change still counts as "no change".
-			string listText = Regex.Replace(html.ToString(), "<[^>]+>", "");
+			string listText = Regex.Replace(html, "<[^>]+>", "");
 			if (!OrderSync.LastHtml.Equals(listText))
 			{
 				OrderSync.LastHtml = listText;
@@ -411,16 +390,15 @@ internal class OrderSync
 					{
 						// Paging values are optional. If parsing fails, the form keeps its
 						// previous totalPage and currentPage.
-						form.totalPage = Convert.ToInt32(JObject.Parse(((object)JObject.Parse(listText)["model"]).ToString())["totalPage"]);
-						form.currentPage = Convert.ToInt32(JObject.Parse(((object)JObject.Parse(listText)["model"]).ToString())["currentPage"]);
+						form.totalPage = Convert.ToInt32(JObject.Parse(JObject.Parse(listText)["model"].ToString())["totalPage"]);
+						form.currentPage = Convert.ToInt32(JObject.Parse(JObject.Parse(listText)["model"].ToString())["currentPage"]);
 					}
 					catch
 					{
 					}
 					// A page without orderList throws here. The outer catch reports this as a
 					// fetch error and the page is skipped.
-					string text11 = ((object)JObject.Parse(listText)["orderList"]).ToString();
-					JArray orderList = JArray.Parse(text11);
+					JArray orderList = JArray.Parse(JObject.Parse(listText)["orderList"].ToString());
 					SQLiteHelper dbHelper = new SQLiteHelper(dbpath);
 					form.Invoke(new MethodInvoker(delegate()
 					{
@@ -428,28 +406,27 @@ internal class OrderSync
 					}));
 					foreach (JToken order in orderList)
 					{
-						id = ((object)JObject.Parse(((object)order).ToString())["id"]).ToString();
-						string itemStatus = ((object)JObject.Parse(((object)JObject.Parse(((object)order).ToString())["defaultOperation"]).ToString())["startTime"]).ToString().Trim();
-						object json = JArray.Parse(((object)JObject.Parse(((object)order).ToString())["operation"]).ToString());
+						id = JObject.Parse(order.ToString())["id"].ToString();
+						string itemStatus = JObject.Parse(JObject.Parse(order.ToString())["defaultOperation"].ToString())["startTime"].ToString().Trim();
+						object json = JArray.Parse(JObject.Parse(order.ToString())["operation"].ToString());
 						// The text of the first operation is itself a JSON string, so it is parsed
 						// a second time. The pay id, operation name and price come from that inner
 						// object.
-						json = (((JArray)json)[0]["text"]).ToString();
-						payId = ((object)JObject.Parse(json.ToString())["id"]).ToString().Trim();
-						itemTitle = ((object)JObject.Parse(json.ToString())["operationName"]).ToString().Trim();
+						json = ((JArray)json)[0]["text"].ToString();
+						payId = JObject.Parse(json.ToString())["id"].ToString().Trim();
+						itemTitle = JObject.Parse(json.ToString())["operationName"].ToString().Trim();
 						try
 						{
-							orderItemName = ((object)JObject.Parse(json.ToString())["price"]).ToString().Trim();
-							orderItemName = "" + orderItemName;
+							orderItemName = JObject.Parse(json.ToString())["price"].ToString().Trim();
 						}
 						catch
 						{
 							orderItemName = "";
 						}
-						json = JObject.Parse(((object)JObject.Parse(((object)order).ToString())[StringLookup.ol99ukmDA(5460)]).ToString());
-						text9 = ((object)JObject.Parse(json.ToString())[StringLookup.ol99ukmDA(5478)]).ToString().Trim();
-						json = JObject.Parse(((object)JObject.Parse(((object)order).ToString())["statusText"]).ToString());
-						status = ((object)JObject.Parse(json.ToString())["text"]).ToString().Trim();
+						json = JObject.Parse(JObject.Parse(order.ToString())[StringLookup.ol99ukmDA(5460)].ToString());
+						text9 = JObject.Parse(json.ToString())[StringLookup.ol99ukmDA(5478)].ToString().Trim();
+						json = JObject.Parse(JObject.Parse(order.ToString())["statusText"].ToString());
+						status = JObject.Parse(json.ToString())["text"].ToString().Trim();
 						// A "waiting for shipment" item whose status JSON mentions shipped or
 						// collected takes that phrase as its status instead.
 						if (orderItemName.Contains("等待运送"))
@@ -468,8 +445,7 @@ internal class OrderSync
 								orderItemName = "已关闭";
 								price = "";
 							}
-							price = ((object)JObject.Parse(json.ToString())["orderInfo"]).ToString().Trim();
-							price = "" + price;
+							price = JObject.Parse(json.ToString())["orderInfo"].ToString().Trim();
 							// Items with a 60-day or 7-day note get a marker that prompts a
 							// double-click refresh, and their price is cleared.
 							if (price.Contains("60天") || orderItemName.Contains("60天"))
@@ -534,12 +510,7 @@ internal class OrderSync
 									dbHelper.ExecuteNonQuery("insert into order_tbbaobei(Id,PayId,ItemTitle,ItemTitleDisplay,OrderItemName,price,ItemStatus,TaoYouName,Status,LeaveMsg,OrderCreateDate,StoreName) values(@Id,@PayId,@ItemTitle,'',@OrderItemName,@price,@ItemStatus,@TaoYouName,@Status,'',@now,@StoreName)", para);
 									form.Invoke(new MethodInvoker(delegate()
 									{
-										form.txtStatas.AppendText(string.Format("入库 订单号:{0} {1},{2}\r\n", new object[]
-										{
-											DateTime.Now.ToString(),
-											id,
-											status
-										}));
+										form.txtStatas.AppendText(string.Format("入库 订单号:{0} {1},{2}\r\n", DateTime.Now.ToString(), id, status));
 									}));
 								}
 								catch (Exception ex)
@@ -574,26 +545,13 @@ internal class OrderSync
 								// update above.
 								form.Invoke(new MethodInvoker(delegate()
 								{
-									form.txtStatas.AppendText(string.Format("{0} 订单号{1}：{2} - {3}\r\n", new object[]
-									{
-										DateTime.Now.ToString(),
-										id,
-										dataTable.Rows[0]["Status"].ToString(),
-										status
-									}));
+									form.txtStatas.AppendText(string.Format("{0} 订单号{1}：{2} - {3}\r\n", DateTime.Now.ToString(), id, dataTable.Rows[0]["Status"].ToString(), status));
 									string storedTitle = dataTable.Rows[0]["ItemTitle"].ToString();
 									// A notice is sent only for rows that already have an
 									// ItemTitle.
 									if (!string.IsNullOrWhiteSpace(storedTitle))
 									{
-										string message = string.Format("[{0}]{1},{2},{3},{4}", new object[]
-										{
-											storedTitle,
-											itemTitle,
-											status,
-											dataTable.Rows[0][StringLookup.ol99ukmDA(20046)].ToString(),
-											dataTable.Rows[0]["Status"].ToString()
-										});
+										string message = string.Format("[{0}]{1},{2},{3},{4}", storedTitle, itemTitle, status, dataTable.Rows[0][StringLookup.ol99ukmDA(20046)].ToString(), dataTable.Rows[0]["Status"].ToString());
 										OrderSync.msgLog(form, dbHelper, id, status, message);
 										form.onLog(string.Format("订单号有变化！{0}", message));
 									}
@@ -625,7 +583,6 @@ internal class OrderSync
 	/// Sends at most one notice per (orderId, status) pair. The record is written as soon as the
 	/// send thread starts, so a failed send is not retried.
 	/// </summary>
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static void msgLog(Form1 form1, SQLiteHelper db, string orderId, string status, string msg)
 	{
 		SQLiteParameter[] para = new SQLiteParameter[]
@@ -659,7 +616,6 @@ internal class OrderSync
 	/// prefix or terminator. If the connect or send fails, the error is ignored and the message is
 	/// lost.
 	/// </summary>
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	private static void msgsend(object msg)
 	{
 		IPAddress address = IPAddress.Parse("127.0.0.1");
