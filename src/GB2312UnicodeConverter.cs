@@ -53,10 +53,10 @@ using System.Text.RegularExpressions;
 	               {  
 	                 string t = uc.Substring(3, uc.Length - 4);  
 	                  byte[] bts = new Byte[2];//申明长度是2的Byte数据  
-	                  int yuLa = Convert.ToInt32(t.Substring(0,2), 16);//截取前两位转换  
-	                 int Ochat =Convert.ToInt32(t.Substring(2), 16);//截取剩余部分转换  
-	                  bts[0] = (byte)Ochat;//小字节  
-	                bts[1] =(byte)yuLa;//大字节  
+	                  int highByte = Convert.ToInt32(t.Substring(0,2), 16);//截取前两位转换  
+	                 int lowByte =Convert.ToInt32(t.Substring(2), 16);//截取剩余部分转换  
+	                  bts[0] = (byte)lowByte;//小字节  
+	                bts[1] =(byte)highByte;//大字节  
 	                // 五、六位的值超出两个字节，按UTF-32整体转换
 	                str = str.Replace(m.Value, t.Length > 4 ? Encoding.UTF32.GetString(BitConverter.GetBytes(Convert.ToInt32(t, 16))) : Encoding.Unicode.GetString(bts));  
 	                 }  
