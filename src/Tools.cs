@@ -34,7 +34,7 @@ using System.IO;
         /// </summary>
         /// <param name="dt">源数据表</param>
         /// <param name="strFileName">要导出的Excel表格文件名,如:d:\test.csv</param>
-        public static void ExportToSvc(System.Data.DataTable dt, string strFileName)
+        public static void ExportToCsv(System.Data.DataTable dt, string strFileName)
         {
             string FilePath = strFileName;
             if (File.Exists(FilePath))

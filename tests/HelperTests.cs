@@ -61,7 +61,7 @@ public class HelperTests
     }
 
     [Fact]
-    public void ExportToSvcQuotesWhatCsvNeeds()
+    public void ExportToCsvQuotesWhatItNeeds()
     {
         DataTable table = new DataTable();
         table.Columns.Add("Id");
@@ -72,7 +72,7 @@ public class HelperTests
         table.Rows.Add("x", " pad");
         string path = Path.Combine(Path.GetTempPath(), "export-test.csv");
         File.WriteAllText(path, "old");
-        Tools.ExportToSvc(table, path);
+        Tools.ExportToCsv(table, path);
         Assert.Equal(new[] { "Id,Name", "007,\"a,b\"\t", "\"0ab\"\t,\"say \"\"hi\"\"\"\t", "-5,", "x,\" pad\"\t" },
             File.ReadAllLines(path, Encoding.Default));
     }
