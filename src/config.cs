@@ -49,7 +49,6 @@ using System.Windows.Forms;
         {
             win.ConfigPath = Application.StartupPath + String.Format(@"/user/{0}/config.xml", win.taobaoUser);
                 if (!Directory.Exists(Path.GetDirectoryName(win.ConfigPath))) Directory.CreateDirectory(Path.GetDirectoryName(win.ConfigPath));
-            win.config = new Config();
             win.config = ToModel.XMLToModelRead(win.ConfigPath, new Config()) as Config;
             if (win.config == null)
             {
